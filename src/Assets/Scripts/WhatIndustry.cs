@@ -1,0 +1,6 @@
+public enum WhatIndustry
+{
+    Stores,
+    Food,
+    Sports
+}
