@@ -98,7 +98,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
-    public enum KeyCode { None, Escape, Home, Space }
+    public enum KeyCode { None, Escape, Home }
 
     public static class Input
     {
