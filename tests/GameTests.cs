@@ -164,9 +164,14 @@ public class GameTests
         Do("GameManager CloseStartUpScreen");
         Assert.False(Shown("startUpScreen"));
         Assert.Equal(MoneyTools.GetMoneyText(earned), Text("moneyText"));
+        StdBigNumber total = Game.totalMoney;
         Do("GameManager DoubleIncome");
         Assert.Equal((earned * 3).ToString(), GameManager.money.ToString());
+        Assert.Equal((total + earned * 2).ToString(), Game.totalMoney.ToString());
         Assert.Equal(MoneyTools.GetMoneyText(earned * 2), Text("doubleTo"));
+        Environment.SetEnvironmentVariable("UNITY_ADS_RESULT", "Skipped");
+        Do("GameManager DoubleIncome", "focus false", "focus true");
+        Assert.Equal("0", GameManager.newEarnedOffline.ToString());
     }
 
     [Fact]

@@ -1062,6 +1062,8 @@ public class GameManager : MonoBehaviour
             Debug.Log("Video completed - Offer a reward to the player");
             
             money += newEarnedOffline * multiplyer * 2;
+            totalMoney += newEarnedOffline * multiplyer * 2;
+            sessionMoney += newEarnedOffline * multiplyer * 2;
             ui.CloseStartUpScreen();
             doubleIncomeCheck = false;
             doubleBox.SetActive(true);
@@ -1071,11 +1073,13 @@ public class GameManager : MonoBehaviour
         else if (result == ShowResult.Skipped)
         {
             Debug.LogWarning("Video was skipped - Do NOT reward the player");
+            doubleIncomeCheck = false;
             MessageBox("Video Skipped", "We have detected that the video ad has been skipped, please watch it in full to receive your reward");
         }
         else if (result == ShowResult.Failed)
         {
             Debug.LogError("Video failed to show");
+            doubleIncomeCheck = false;
             MessageBox("Video Failed", "Unfortunately we are unable to provide a video ad at this moment in time, please try again");
         }
     }
